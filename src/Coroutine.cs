@@ -310,3 +310,60 @@ public class TextCoroutine : MonoBehaviour {
         textMesh.text = string.Format(format, to);
     }
 }
+
+/// <summary>
+/// Fades the alpha of the object's sprites and text meshes, its children's too. Only one
+/// FadeCoroutine is kept per object.
+/// </summary>
+public class FadeCoroutine : MonoBehaviour {
+	public static Coroutine Fade(GameObject gameObject, float from, float to, float time) {
+		Destroy(gameObject.GetComponent<FadeCoroutine>());
+		return Coroutine.Create(gameObject.AddComponent<FadeCoroutine>(),
+				CoroutineFade(gameObject, from, to, time));
+	}
+	static IEnumerator CoroutineFade(GameObject gameObject, float from, float to, float time) {
+		SetAlpha(gameObject, from);
+		yield return null;
+		float t = Time.deltaTime;
+		while (t < time) {
+			SetAlpha(gameObject, Mathf.Lerp(from, to, t / time));
+			yield return null;
+			t += Time.deltaTime;
+		}
+		SetAlpha(gameObject, to);
+	}
+	static void SetAlpha(GameObject gameObject, float alpha) {
+		foreach (var sprite in gameObject.GetComponentsInChildren<tk2dBaseSprite>()) {
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
+		}
+		foreach (var textMesh in gameObject.GetComponentsInChildren<tk2dTextMesh>()) {
+			textMesh.color = new Color(textMesh.color.r, textMesh.color.g, textMesh.color.b, alpha);
+		}
+	}
+}
+
+/// <summary>
+/// A routine stepped once a frame by DalrilinCoroutine for as long as its owner lives.
+/// </summary>
+public class Coroutine {
+	IEnumerator routine;
+	public MonoBehaviour MonoBehaviour { get; private set; }
+	public bool IsDone { get; private set; }
+	public object Current { get { return routine.Current; } }
+	/// <summary>
+	/// Hands the routine to the scheduler without stepping it; its first step runs in the
+	/// scheduler's next Update.
+	/// </summary>
+	public static Coroutine Create(MonoBehaviour owner, IEnumerator routine) {
+		var coroutine = new Coroutine();
+		coroutine.MonoBehaviour = owner;
+		coroutine.routine = routine;
+		// Instance makes the scheduler when the scene has none.
+		if (DalrilinCoroutine.Instance != null)
+			DalrilinCoroutine.Add(coroutine);
+		return coroutine;
+	}
+	public void Next() {
+		IsDone = !routine.MoveNext();
+	}
+}

@@ -179,6 +179,8 @@ public class DalrilinAudio : DalrilinSingleton<DalrilinAudio>
 		
 		src.Play();
 		
+		Instance.sourcesSound.Add(src);
+		
 		if (!loop)
 			Destroy(src, clip.length);
 		

@@ -145,6 +145,7 @@ public class tk2dClipping : MonoBehaviour {
 		materialNew.mainTexture = material.mainTexture;
 		materials.Add(materialNew);
 		textures.Add(materialNew.mainTexture);
+		RefreshShaderConstants();
 		return materialNew;
 	}
 }

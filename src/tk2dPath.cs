@@ -152,6 +152,11 @@ public class tk2dPath : MonoBehaviour {
 			w += 0.1f;
 			c += 2;
 		}
+		// Only the vertices written are kept, so no quad reaches the unused end of the buffer.
+		Array.Resize(ref vertices, c);
+		Array.Resize(ref uv, c);
+		Array.Resize(ref normals, c);
+		triangles = new int[(c - 2) * 3];
 		int b = 0;
 		// Each quad uses two triangles over consecutive vertex pairs.
 		for (int a = 0; a < triangles.Length; a += 6) {

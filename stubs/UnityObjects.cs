@@ -351,12 +351,15 @@ namespace UnityEngine
 			Time.time = frame * Time.fixedDeltaTime;
 		}
 
-		/// <summary>Destroys every object at once, and resets the time, the mouse and pending destroys.</summary>
+		/// <summary>
+		/// Destroys every object at once, the newest first, and resets the time, the mouse and
+		/// pending destroys.
+		/// </summary>
 		public static void Clear()
 		{
 			while (objects.Count > 0)
 			{
-				var root = objects[0];
+				var root = objects[objects.Count - 1];
 				while (root.transform.parent != null)
 					root = root.transform.parent.gameObject;
 				root.DestroyNow();

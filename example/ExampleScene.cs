@@ -114,9 +114,14 @@ public static class ExampleScene
 			Engine.Frame();
 	}
 
+	/// <summary>Sets a field, private and base-class ones too, as a scene load would.</summary>
 	public static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+		const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		var t = target.GetType();
+		while (t.GetField(field, flags) == null)
+			t = t.BaseType;
+		t.GetField(field, flags).SetValue(target, value);
 	}
 
 	static GameObject Make(string name, GameObject parent)

@@ -122,7 +122,6 @@ public class tk2dPath : MonoBehaviour {
 		Vector3[] vertices = new Vector3[path.Count * 20];
 		Vector2[] uv = new Vector2[vertices.Length];
 		Vector3[] normals = new Vector3[vertices.Length];
-		int[] triangles = new int[(vertices.Length - 2) * 3];
 		Vector3 v1 = GetInterpolatedPosition(0);
 		float w = 1;
 		float l = 0;
@@ -156,7 +155,7 @@ public class tk2dPath : MonoBehaviour {
 		Array.Resize(ref vertices, c);
 		Array.Resize(ref uv, c);
 		Array.Resize(ref normals, c);
-		triangles = new int[(c - 2) * 3];
+		int[] triangles = new int[(c - 2) * 3];
 		int b = 0;
 		// Each quad uses two triangles over consecutive vertex pairs.
 		for (int a = 0; a < triangles.Length; a += 6) {

@@ -45,8 +45,11 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			foreach (var go in Engine.objects)
-				if (go.activeInHierarchy && go.GetComponent(typeof(T)) != null)
-					return (T)(Object)go.GetComponent(typeof(T));
+			{
+				var found = go.activeInHierarchy ? go.GetComponent(typeof(T)) : null;
+				if (found != null)
+					return (T)(Object)found;
+			}
 			return null;
 		}
 

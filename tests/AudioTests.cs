@@ -33,9 +33,9 @@ public class AudioTests
 		});
 		for (int i = 1; i <= 3; i++)
 			Assert.Contains("Nope" + i, log);
-		Scene.Frames(4);
+		ExampleScene.Frames(4);
 		Assert.True(sound != null);
-		Scene.Frames(3);
+		ExampleScene.Frames(3);
 		Assert.True(sound == null && music.isPlaying);
 	}
 
@@ -48,7 +48,7 @@ public class AudioTests
 		var sound = DalrilinAudio.Play("Pop", true);
 		var music = DalrilinAudio.PlayMusic("Theme");
 		var voice = DalrilinAudio.PlayVoice(VoiceName);
-		Scene.Frames(10);
+		ExampleScene.Frames(10);
 		DalrilinAudio.Sound = DalrilinAudio.Music = DalrilinAudio.Voice = false;
 		DalrilinAudio.SoundVolume = 0.3f;
 		DalrilinAudio.MusicVolume = 0.4f;

@@ -60,7 +60,7 @@ public class CoroutineTests
 	{
 		var log = new List<float>();
 		Coroutine.Create(owner, Steps(log));
-		Scene.Frames(3);
+		ExampleScene.Frames(3);
 		Assert.Equal(new[] { 0f, 0.02f, 0.04f }, log);
 	}
 
@@ -70,7 +70,7 @@ public class CoroutineTests
 		var log = new List<string>();
 		var other = Coroutine.Create(owner, Frames(log, "other", 15));
 		Coroutine.Create(owner, Chain(log, other));
-		Scene.Frames(25);
+		ExampleScene.Frames(25);
 		Assert.Equal(new[] { "waited True", "inner", "after inner", "other", "after other" }, log);
 	}
 
@@ -97,16 +97,16 @@ public class CoroutineTests
 		Coroutine.Create(owner, Steps(log));
 		Engine.Frame();
 		owner.enabled = false;
-		Scene.Frames(2);
+		ExampleScene.Frames(2);
 		owner.enabled = true;
 		owner.gameObject.SetActive(false);
-		Scene.Frames(2);
+		ExampleScene.Frames(2);
 		Assert.Single(log);
 		owner.gameObject.SetActive(true);
 		Engine.Frame();
 		Assert.Equal(2, log.Count);
 		UnityEngine.Object.DestroyImmediate(owner.gameObject);
-		Scene.Frames(2);
+		ExampleScene.Frames(2);
 		Assert.Equal(2, log.Count);
 	}
 

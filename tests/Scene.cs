@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 
 public class TestBehaviour : MonoBehaviour
@@ -16,28 +15,12 @@ static class Scene
 		return go;
 	}
 
-	/// <summary>Sets a field, private ones too, as a scene load would.</summary>
-	public static void Set(object target, string field, object value)
-	{
-		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		var t = target.GetType();
-		while (t.GetField(field, flags) == null)
-			t = t.BaseType;
-		t.GetField(field, flags).SetValue(target, value);
-	}
-
 	public static T Wake<T>(T component, params object[] fields) where T : Component
 	{
 		for (int i = 0; i < fields.Length; i += 2)
-			Set(component, (string)fields[i], fields[i + 1]);
+			ExampleScene.Set(component, (string)fields[i], fields[i + 1]);
 		component.gameObject.SetActive(true);
 		return component;
-	}
-
-	public static void Frames(int n)
-	{
-		for (int i = 0; i < n; i++)
-			Engine.Frame();
 	}
 
 	public static Camera Cam()
@@ -51,8 +34,8 @@ static class Scene
 
 	public static void Mouse(Vector3 world, bool pressed, int frames = 0)
 	{
-		Input.SetMouse(Camera.main.WorldToScreenPoint(world), pressed);
-		Frames(frames);
+		ExampleScene.Mouse(world, pressed);
+		ExampleScene.Frames(frames);
 	}
 
 	public static string Errors(Action action)

@@ -27,7 +27,7 @@ public class Tk2dTests
 		var go = new GameObject("FPS");
 		var text = go.AddComponent<tk2dTextMesh>();
 		go.AddComponent<tk2dFPS>();
-		Scene.Frames(125);
+		ExampleScene.Frames(125);
 		Assert.Equal("50", text.text);
 	}
 
@@ -202,7 +202,7 @@ public class Tk2dTests
 		camera.transform.position = new Vector3(2, 0, -10);
 		Engine.Frame();
 		Assert.Equal(new Vector3(8.5f, 4.5f, 0), go.transform.position);
-		Scene.Set(place, "UpdateEachFrame", false);
+		ExampleScene.Set(place, "UpdateEachFrame", false);
 		camera.transform.position = Vector3.zero;
 		Engine.Frame();
 		Assert.Equal(new Vector3(8.5f, 4.5f, 0), go.transform.position);

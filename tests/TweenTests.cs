@@ -14,9 +14,9 @@ public class TweenTests
 		var go = new GameObject("Ball");
 		go.transform.localPosition = new Vector3(0, 0, 5);
 		MoveCoroutine.Move(go, new Vector3(10, 10, 9), 1);
-		Scene.Frames(5);
+		ExampleScene.Frames(5);
 		MoveCoroutine.Move(go, new Vector3(1, 2, 9), 0.2f);
-		Scene.Frames(60);
+		ExampleScene.Frames(60);
 		Assert.Equal(new Vector3(1, 2, 5), go.transform.localPosition);
 	}
 
@@ -36,7 +36,7 @@ public class TweenTests
 		ScaleCoroutine.Scale(scale, Vector3.one, new Vector3(2, 3, 1), 0.5f);
 		Scale2DCoroutine.Scale(sprite, new Vector2(1, 1), new Vector2(2, 3), 0.5f);
 		FadeCoroutine.Fade(fade, 1, 0.25f, 0.5f);
-		Scene.Frames(30);
+		ExampleScene.Frames(30);
 		Assert.Equal(to, acc.transform.localPosition);
 		Assert.Equal(to, dec.transform.localPosition);
 		Assert.Equal(to, swift.transform.localPosition);
@@ -51,7 +51,7 @@ public class TweenTests
 	{
 		var text = new GameObject("Score").AddComponent<tk2dTextMesh>();
 		TextCoroutine.Count(text, "Score {0}", 0, 100, 0.5f);
-		Scene.Frames(30);
+		ExampleScene.Frames(30);
 		Assert.Equal("Score 100", text.text);
 		TextCoroutine.Count(text, "Score {0}", 100, 5, 0);
 		Assert.Equal("5", text.text);

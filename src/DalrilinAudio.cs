@@ -225,7 +225,7 @@ public class DalrilinAudio : DalrilinSingleton<DalrilinAudio>
 	{
 		foreach (var audioSource in Instance.sourcesMusic)
 		{
-			if (audioSource.clip == Instance.clipsMusic[name])
+			if (audioSource != null && audioSource.clip == Instance.clipsMusic[name])
 				return true;
 		}
 		

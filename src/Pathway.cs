@@ -79,9 +79,9 @@ public class Pathway : MonoBehaviour
     }
 
     /// <summary>
-    /// A linked bubble keeps the previous colour unless a roll under chancesSame comes up, which
-    /// picks a new random colour. The first bubble always picks one, since bubblePrototype starts
-    /// null.
+    /// A linked bubble keeps the previous colour when a roll under chancesSame comes up, and
+    /// otherwise picks a new random colour. The first bubble always picks one, since
+    /// bubblePrototype starts null.
     /// </summary>
     public void SpawnBubble(bool linked)
     {
@@ -90,7 +90,7 @@ public class Pathway : MonoBehaviour
         else
         {
             var chance = Random.Range(0, 100f);
-            if (chance < Game.config.levels[Game.CurrentLevel].chancesSame[Game.CurrentWave])
+            if (chance >= Game.config.levels[Game.CurrentLevel].chancesSame[Game.CurrentWave])
                 RandomBubblePrototype();
         }
 

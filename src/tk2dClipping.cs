@@ -59,6 +59,9 @@ public class tk2dClipping : MonoBehaviour {
 		if (i == -1) {
 			return;
 		}
+		if (enabled) {
+			meshRenderer.sharedMaterial = materialsOriginal[i];
+		}
 		renderers.RemoveAt(i);
 		materialsOriginal.RemoveAt(i);
 		materialsClipping.RemoveAt(i);
@@ -115,8 +118,8 @@ public class tk2dClipping : MonoBehaviour {
 	}
 	void OnDrawGizmos() {
 		Gizmos.color = Color.red;
-		Gizmos.DrawWireCube(rect.center, new Vector2(rect.width, rect.height));
-		Gizmos.DrawWireCube(rect.center, new Vector2(rect.width - falloff * 2, rect.height - falloff * 2));
+		Gizmos.DrawWireCube(transform.position + (Vector3)rect.center, new Vector2(rect.width, rect.height));
+		Gizmos.DrawWireCube(transform.position + (Vector3)rect.center, new Vector2(rect.width - falloff * 2, rect.height - falloff * 2));
 	}
 	void RefreshShaderConstants() {
 		for (int i = 0; i < materials.Count; i++) {

@@ -14,6 +14,7 @@ public class tk2dPath : MonoBehaviour {
 	[SerializeField] int rate = 15;
 	[SerializeField] List<Vector3> waypoints = new List<Vector3>();
 	List<Vector3> path = new List<Vector3>();
+	Mesh mesh;
 	
 	public float Softness {
 		get {
@@ -116,7 +117,10 @@ public class tk2dPath : MonoBehaviour {
 		if (path.Count <= 0) {
 			return;
 		}
-		Mesh mesh = new Mesh();
+		if (mesh == null) {
+			mesh = new Mesh();
+		}
+		mesh.Clear();
 		// Each step of 0.1 along path writes two vertices, so there are about 10 steps per point.
 		// The buffer reserves 20 vertices per point.
 		Vector3[] vertices = new Vector3[path.Count * 20];
@@ -136,7 +140,7 @@ public class tk2dPath : MonoBehaviour {
 			// in the XY plane.
 			vertices[c] = v + new Vector3(d.y, -d.x, 0) * wide;
 			vertices[c + 1] = v + new Vector3(-d.y, d.x, 0) * wide;
-			if (c > 2) {
+			if (c >= 2) {
 				m1 = (vertices[c] - vertices[c - 2]).magnitude;
 				m2 = (vertices[c + 1] - vertices[c - 1]).magnitude;
 			}

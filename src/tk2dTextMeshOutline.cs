@@ -108,8 +108,13 @@ public class tk2dTextMeshOutline : MonoBehaviour
 		for (int j = 0; j < this.outlines.Count; j++)
 		{
 			Mesh sharedMesh = this.textMesh.GetComponent<MeshFilter>().sharedMesh;
-			// Each copy gets its own mesh, so tinting it leaves the text's mesh untouched.
-			Mesh mesh = new Mesh();
+			// Each copy gets its own mesh, made once by this outline and refilled on each rebuild, so
+			// tinting it leaves the text's mesh untouched.
+			if (j == this.meshes.Count)
+			{
+				this.meshes.Add(new Mesh());
+			}
+			Mesh mesh = this.meshes[j];
 			mesh.Clear();
 			mesh.vertices = (Vector3[])sharedMesh.vertices.Clone();
 			mesh.uv = (Vector2[])sharedMesh.uv.Clone();
@@ -158,4 +163,6 @@ public class tk2dTextMeshOutline : MonoBehaviour
 	private int fidelity = 8;
 
 	private List<MeshFilter> outlines = new List<MeshFilter>();
+
+	private List<Mesh> meshes = new List<Mesh>();
 }

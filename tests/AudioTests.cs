@@ -37,6 +37,10 @@ public class AudioTests
 		Assert.True(sound != null);
 		ExampleScene.Frames(3);
 		Assert.True(sound == null && music.isPlaying);
+		Assert.True(DalrilinAudio.IsMusicPlaying("Theme"));
+		Object.Destroy(music);
+		Engine.Frame();
+		Assert.False(DalrilinAudio.IsMusicPlaying("Theme"));
 	}
 
 	[Fact]

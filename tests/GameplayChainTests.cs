@@ -19,11 +19,11 @@ public class GameplayChainTests
 		ExampleScene.Frames(1);
 		Assert.Equal(3, p.Bubbles.Count);
 
-		Game.config.levels[0].chancesSame[0] = 0;
+		Game.config.levels[0].chancesSame[0] = 100;
 		for (int i = 0; i < 8; i++)
 			p.SpawnBubble(true);
 		Assert.Single(p.Bubbles.Take(8).Select(b => b.name).Distinct());
-		Game.config.levels[0].chancesSame[0] = 100;
+		Game.config.levels[0].chancesSame[0] = 0;
 		for (int i = 0; i < 8; i++)
 			p.SpawnBubble(true);
 		Assert.True(p.Bubbles.Take(8).Select(b => b.name).Distinct().Count() > 1);

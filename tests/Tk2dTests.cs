@@ -69,12 +69,14 @@ public class Tk2dTests
 	public void ClippingAddAndRemove()
 	{
 		var r1 = Renderer(new Texture());
+		var original = r1.sharedMaterial;
 		var clip = Clipping(r1);
 		var added = Renderer(new Texture());
 		clip.Add(added);
 		Engine.Frame();
 		Assert.Equal(Clip, added.sharedMaterial.GetVector("_Clip").ToString());
 		clip.Remove(r1);
+		Assert.Same(original, r1.sharedMaterial);
 		var plain = r1.sharedMaterial = new Material(Shader.Find("Plain"));
 		Engine.Frame();
 		Assert.Same(plain, r1.sharedMaterial);
@@ -134,9 +136,11 @@ public class Tk2dTests
 		var outline = go.AddComponent<tk2dTextMeshOutline>();
 		Engine.Frame();
 		AssertOutline(go, 8, outline.Color, 0.02f);
+		var mesh = go.FindChild("Label (Outline #0)").GetComponent<MeshFilter>().mesh;
 		text.text = "Hello";
 		Engine.Frame();
 		AssertOutline(go, 20, outline.Color, 0.02f);
+		Assert.Same(mesh, go.FindChild("Label (Outline #0)").GetComponent<MeshFilter>().mesh);
 		outline.Color = Color.red;
 		outline.Thickness = 5;
 		AssertOutline(go, 20, Color.red, 0.05f);

@@ -70,7 +70,7 @@ public class PowerUpWaterhose : PowerUp
 
     private IEnumerator CoroutineCast()
     {
-		var rank = Store.GetRank(6);
+		var rank = Store.GetRank(ID);
 
         // Casting again while the hose is active only extends its remaining time.
         if(waterhose != null)

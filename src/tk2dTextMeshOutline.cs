@@ -62,8 +62,8 @@ public class tk2dTextMeshOutline : MonoBehaviour
 		{
 			// Copies are found by the same name pattern that RefreshOutline gives them, so the two
 			// must stay in step.
-			GameObject gameObject = GameObjectExt.FindChild(base.gameObject, base.name + " (Outline #" + i + ")");
-			if (!(gameObject == null))
+			GameObject gameObject = base.gameObject.FindChild(base.name + " (Outline #" + i + ")");
+			if (gameObject != null)
 			{
 				// Destroy cannot be used in edit mode, so DestroyImmediate is used there.
 				if (Application.isPlaying)
@@ -94,16 +94,16 @@ public class tk2dTextMeshOutline : MonoBehaviour
 		for (int i = 0; i < this.fidelity; i++)
 		{
 			// Existing children are reused by name, so a rebuild adds no duplicates.
-			GameObject gameObject = GameObjectExt.FindChild(base.gameObject, base.name + " (Outline #" + i + ")");
+			GameObject gameObject = base.gameObject.FindChild(base.name + " (Outline #" + i + ")");
 			if (gameObject == null)
 			{
 				gameObject = new GameObject();
 				gameObject.name = base.name + " (Outline #" + i + ")";
 				gameObject.transform.parent = base.transform;
 			}
-			MeshRenderer meshRenderer = GameObjectExt.UseComponent<MeshRenderer>(gameObject);
+			MeshRenderer meshRenderer = gameObject.UseComponent<MeshRenderer>();
 			meshRenderer.material = this.textMesh.renderer.sharedMaterial;
-			this.outlines.Add(GameObjectExt.UseComponent<MeshFilter>(gameObject));
+			this.outlines.Add(gameObject.UseComponent<MeshFilter>());
 		}
 		for (int j = 0; j < this.outlines.Count; j++)
 		{
@@ -128,13 +128,13 @@ public class tk2dTextMeshOutline : MonoBehaviour
 	private void RefreshPositions()
 	{
 		// Converts pixels to world units, so tk2dCamera.Instance must exist.
-		float num = 1f / tk2dCamera.Instance.CameraSettings.orthographicPixelsPerMeter;
+		float unitsPerPixel = 1f / tk2dCamera.Instance.CameraSettings.orthographicPixelsPerMeter;
 		for (int i = 0; i < this.outlines.Count; i++)
 		{
 			// With fidelity 8, the copies sit every 45 degrees around the text.
-			float num2 = (float)i * 3.14159274f * 2f / (float)this.fidelity;
+			float angle = i * Mathf.PI * 2f / this.fidelity;
 			// A local z of 0.01 places the copies behind the text for a camera looking along +Z.
-			this.outlines[i].transform.localPosition = new Vector3(Mathf.Cos(num2) * this.thickness * num, Mathf.Sin(num2) * this.thickness * num, 0.01f);
+			this.outlines[i].transform.localPosition = new Vector3(Mathf.Cos(angle) * this.thickness * unitsPerPixel, Mathf.Sin(angle) * this.thickness * unitsPerPixel, 0.01f);
 			this.outlines[i].transform.localRotation = Quaternion.identity;
 		}
 	}
